@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// iOSSDK.cs
+/// </summary>
+public class iOSSDK 
+{
+}
