@@ -9,6 +9,17 @@ public class AudioManager : PersistentSingleton<AudioManager>
 	/// </summary>
 	public const string SOUND_SET = "SUD";
 
+	/// <summary>
+	/// Child indexes of the sounds that are played by name.
+	/// </summary>
+	public enum AudioName
+	{
+		Start = 0,
+		Die = 6,
+		Button = 7,
+		Revive = 9
+	}
+
 	public List<AudioSource> audioSourceList = new List<AudioSource> ();
 
 	protected override void Awake ()
