@@ -33,6 +33,8 @@ namespace UnityEngine
         public static string SceneName { get; private set; } = "";
         public static bool Quitting { get; internal set; }
 
+        public static IEnumerable<GameObject> ActiveObjects => objects.Where(o => !o.destroyed && o.activeInHierarchy).ToList();
+
         public static void RegisterScene(string name, Action builder) => builders[name] = builder;
 
         /// <summary>Drops every object and all saved state, for a fresh run.</summary>
@@ -73,7 +75,7 @@ namespace UnityEngine
             while (Time.fixedNow + Time.fixedDeltaTime <= Time.now + 1e-5f)
             {
                 Time.fixedNow += Time.fixedDeltaTime;
-                foreach (var b in Live()) Call(b, "FixedUpdate", null);
+                foreach (var b in Live()) if (b.started) Call(b, "FixedUpdate", null);
                 Physics.Step();
             }
             foreach (var b in Live()) if (b.started) Call(b, "Update", null);

@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// Does the Unity player's part: starts the loading scene, runs frames, and turns a player's
+    /// touches, clicks and keys, and the ad network's rewards, into the engine's input.
+    /// </summary>
+    public class GameHost
+    {
+        Dictionary<string, string> _shown = new Dictionary<string, string>();
+
+        public GameHost(int width = 1080, int height = 1920, int? seed = null, TextWriter output = null)
+        {
+            Player.Out = output ?? Console.Out;
+            Player.Reset(width, height);
+            Scenes.anchors.Clear();
+            Scenes.Register();
+            if (seed.HasValue) UnityEngine.Random.InitState(seed.Value);
+            Player.LoadNow("SCENE_LOAD");
+        }
+
+        public bool Quit => Player.Quitting;
+
+        public void Wait(float seconds)
+        {
+            for (int i = 0, n = (int)Math.Round(seconds * 60); i < n && !Quit; i++) Player.Frame();
+        }
+
+        public void Press() => Player.SetMouse(true);
+        public void Release() => Player.SetMouse(false);
+        public void Tap() { Press(); Player.Frame(); Release(); Player.Frame(); }
+        public void Back() { Player.PressEscape(); Player.Frame(); }
+        public void Scene(string name) => Player.LoadNow(name);
+
+        /// <summary>The ad network finished a rewarded video, as the activity's UnitySendMessage would.</summary>
+        public void Reward(string text)
+        {
+            GameObject.Find("Advertisement")?.SendMessage("UpdateReward", text);
+            Player.Frame();
+        }
+
+        static Transform Canvas() => GameObject.Find("Canvas")?.transform;
+
+        /// <summary>Clicks the Button at a path under the canvas, or with that unique name; null when
+        /// it was clicked, else why it was refused.</summary>
+        public string Click(string path)
+        {
+            var canvas = Canvas();
+            var target = canvas?.Find(path);
+            if (target == null && canvas != null)
+            {
+                var named = Under(canvas).Where(t => t.name == path && t.GetComponent<Button>() != null).ToList();
+                if (named.Count > 1) return $"{path}: more than one, give its path";
+                target = named.FirstOrDefault();
+            }
+            var button = target?.GetComponent<Button>();
+            if (button == null) return $"{path}: no such button";
+            if (!button.gameObject.activeInHierarchy) return $"{path}: not active";
+            button.onClick.Invoke();
+            Player.Frame();
+            return null;
+        }
+
+        static IEnumerable<Transform> Under(Transform t)
+        {
+            for (int i = 0; i < t.childCount; i++)
+            {
+                yield return t.GetChild(i);
+                foreach (var c in Under(t.GetChild(i))) yield return c;
+            }
+        }
+
+        /// <summary>What a part of the UI hides: a scale of 0, a transparent CanvasGroup, or a place
+        /// off the screen.</summary>
+        static bool Hides(Transform t)
+        {
+            var s = t.localScale;
+            if (s.x == 0 || s.y == 0) return true;
+            var group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0) return true;
+            var anchored = (t as RectTransform)?.anchoredPosition ?? default;
+            Scenes.anchors.TryGetValue(t, out int edge);
+            float x = anchored.x + t.localPosition.x, y = edge * 960 + anchored.y + t.localPosition.y;
+            return Math.Abs(x) > 540 || Math.Abs(y) > 960;
+        }
+
+        /// <summary>The scene and game time; each UI part on screen with its text; each active
+        /// object with a collider outside the canvas, with its position.</summary>
+        public List<(string key, string value)> Screen()
+        {
+            var lines = new List<(string, string)> { ("scene", $"{Player.SceneName} t={Time.realtimeSinceStartup.ToString("0.00", CultureInfo.InvariantCulture)}") };
+            var canvas = Canvas();
+            if (canvas != null) AddUi(canvas, "", lines);
+            foreach (var go in Player.ActiveObjects)
+                if (go.GetComponent<Collider>() != null && go.transform.root != canvas)
+                    lines.Add((go.name, go.transform.position.ToString()));
+            return lines;
+        }
+
+        static void AddUi(Transform parent, string path, List<(string, string)> lines)
+        {
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                var t = parent.GetChild(i);
+                if (!t.gameObject.activeSelf || Hides(t)) continue;
+                string p = path + t.name;
+                var text = t.GetComponent<Text>();
+                if (text != null && text.color.a > 0) lines.Add((p, "\"" + text.text + "\""));
+                else if (t.GetComponent<Button>() != null) lines.Add((p, "[button]"));
+                AddUi(t, p + "/", lines);
+            }
+        }
+
+        /// <summary>Runs one command and gives what it changed on screen (all of it for show).</summary>
+        public string Run(string line)
+        {
+            var parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return "";
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            bool full = false;
+            var sb = new StringBuilder();
+            switch (parts[0])
+            {
+                case "wait":
+                    if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float s)) Wait(s);
+                    else return "wait takes seconds, as in: wait 1.5\n";
+                    break;
+                case "press": Press(); break;
+                case "release": Release(); break;
+                case "tap": Tap(); break;
+                case "click":
+                    var refused = Click(arg);
+                    if (refused != null) sb.AppendLine("refused: " + refused);
+                    break;
+                case "back": Back(); break;
+                case "reward": Reward(arg); break;
+                case "scene": Scene(arg); break;
+                case "show": full = true; break;
+                default: return $"unknown command: {parts[0]} (wait S, press, release, tap, click PATH, back, reward TEXT, scene NAME, show)\n";
+            }
+            var now = new Dictionary<string, string>();
+            foreach (var (key, value) in Screen()) now.TryAdd(key, value);
+            foreach (var pair in now)
+                if (full || pair.Key == "scene") sb.AppendLine($"{pair.Key} {pair.Value}");
+                else if (!_shown.TryGetValue(pair.Key, out var old) || old != pair.Value) sb.AppendLine($"+ {pair.Key} {pair.Value}");
+            if (!full)
+                foreach (var pair in _shown.Where(p => !now.ContainsKey(p.Key))) sb.AppendLine($"- {pair.Key}");
+            _shown = now;
+            return sb.ToString();
+        }
+    }
+}
