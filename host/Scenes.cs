@@ -268,19 +268,19 @@ namespace Host
             foreach (var n in new[] { "button", "jump", "cube", "land", "death", "over" })
                 audio.soundClip.Add(new AudioClip { name = n });
 
-            // The blocks move together; 1 long with 0.5 gaps at first, their tops at 0.1.
+            // The blocks move together; 0.7 long, so that gaps open between them, their tops at 0.1.
             var cubes = Obj("Cubes");
             cubes.Add<MODE_TWO.CubeController>();
             var manager = Obj("GameManager").Add<MODE_TWO.GameManager>();
             for (int i = 0; i < 18; i++)
             {
-                var cube = Body("Cube" + i, cubes.transform, Vector3.zero, new Vector3(1, 0.2f, 1), Vector3.one);
+                var cube = Body("Cube" + i, cubes.transform, Vector3.zero, new Vector3(1, 0.2f, 0.7f), Vector3.one);
                 cube.tag = "Cube";
                 manager.cube[i] = cube;
             }
 
-            // The man: a body of half height 0.085 that stands at 0.185 on a block; his jump
-            // clears a gap.
+            // The man: a body of half height 0.085 that stands at 0.185 on a block; a jump keeps
+            // him in the air for about a second, over a gap.
             var man = Body("Man", null, new Vector3(0, 0.5f, -1.8f), Vector3.one, Vector3.one * 0.17f);
             man.tag = "Player";
             man.Add<Rigidbody>().mass = 0.5f;

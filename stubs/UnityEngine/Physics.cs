@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's physics, as plainly as lets the game's scripts run: box colliders
 // as world boxes, raycasts against them, and a rigidbody step with gravity, trigger and collision
-// messages, and solid boxes pushed apart along the axis of least overlap.
+// messages, and solid boxes pushed apart along the axis of least overlap (up, for a body that
+// has sunk only a little below a top).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,7 +54,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        const float Gravity = -9.81f;
+        const float Gravity = -9.81f, StepHeight = 0.05f;
         internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
         /// <summary>The axis-aligned world box around a local box seen through a transform.</summary>
@@ -148,6 +149,8 @@ namespace UnityEngine
         {
             int axis = 0;
             for (int a = 1; a < 3; a++) if (Overlap(mine, other, a) < Overlap(mine, other, axis)) axis = a;
+            // A body that has sunk only a little below a top stands on it, as on a step.
+            if (mine.min.y >= other.max.y - StepHeight && body.velocity.y <= 0) axis = 1;
             float sign = mine.center[axis] >= other.center[axis] ? 1 : -1;
             var move = Vector3.zero;
             move[axis] = sign * Overlap(mine, other, axis);
