@@ -79,10 +79,10 @@ public class ItemManager : MonoBehaviour {
             else
                 PlayerPrefs.SetInt("Item" + _bottleIndex, 0);      //默认隐藏
         }
-        if (!PlayerPrefs.HasKey("Choose"))  //第一次进入商店
+        if (!PlayerPrefs.HasKey(GameData.CHOOSE))  //第一次进入商店
         {
-            // Choose holds a zero-based index (_bottleIndex - 1), so 0 means bottle 1.
-            PlayerPrefs.SetInt("Choose", 0);       //关联是否选中存储项
+            // GameData.CHOOSE holds a zero-based index (_bottleIndex - 1), so 0 means bottle 1.
+            PlayerPrefs.SetInt(GameData.CHOOSE, 0);       //关联是否选中存储项
         }
 
         _showStoreCase();               //隐藏/显示部分物体
@@ -124,7 +124,7 @@ public class ItemManager : MonoBehaviour {
         {
             PersistentSingleton<AudioManager>.Instance.playWhichAudio(5);
             // An owned item is equipped at once by storing its zero-based index.
-            PlayerPrefs.SetInt("Choose", _bottleIndex - 1);
+            PlayerPrefs.SetInt(GameData.CHOOSE, _bottleIndex - 1);
             PlayerPrefs.SetInt("Item" + _bottleIndex, 1);
             StorePanelController.instance.showChoose();
         }

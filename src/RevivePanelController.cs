@@ -22,8 +22,8 @@ public class RevivePanelController : MonoBehaviour
     /// </summary>
     public void showReviveMessage()
     {
-        // This reads the "Diamond" key, which defaults to 0 if never set.
-        _diamNum.text = PlayerPrefs.GetInt("Diamond").ToString();
+        // The diamonds are the coins, which a gem adds to.
+        _diamNum.text = GameData.readCoins().ToString();
     }
     /// <summary>
     /// 复活按钮

@@ -125,7 +125,7 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
     /// </summary>
     public void showChoose()
     {
-        int choose = PlayerPrefs.GetInt("Choose", 0);
+        int choose = PlayerPrefs.GetInt(GameData.CHOOSE, 0);
         for (int i = 0; i <= 19; i++)
         {
 
@@ -142,7 +142,7 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
             if(GameState.state == GameState.State.Over)
             {  PersistentSingleton<GameController>.Instance.resetBottle(); }
         }
-        // Choose is stored as a 0-based index. A stored value outside 0 to 19 throws here.
+        // GameData.CHOOSE is stored as a 0-based index. A stored value outside 0 to 19 throws here.
         _choose[choose].SetActive(true);
         _posses[choose].SetActive(false);
     }
@@ -177,8 +177,8 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
         _num[_Choose - 1].SetActive(false);
         _posses[_Choose-1].SetActive(false);
         PlayerPrefs.SetInt("Item"+_Choose, 1);
-        // The item key is stored 1-based, while Choose is stored 0-based.
-        PlayerPrefs.SetInt("Choose",_Choose-1);
+        // The item key is stored 1-based, while GameData.CHOOSE is stored 0-based.
+        PlayerPrefs.SetInt(GameData.CHOOSE,_Choose-1);
         showChoose();
         _sureToBuyImg.DOScale(0, 0.3f).OnComplete(() => {
             _sureToBuyImg.gameObject.SetActive(false);
