@@ -182,8 +182,10 @@ namespace Host
             Btn("SoundOffBtn", sound, main.onSoundOffBtnClick);
             Btn("HomeBtn", ui.mainPanel, main.onHomeBtnClick, -370, -1);
             Btn("StoreBtn", ui.mainPanel, main.onStoreBtnClick, -370, -1);
-            var start = Btn("StartBtn", ui.mainPanel, main.onStartBtnClick);
-            start.gameObject.Add<Text>().text = "TAP TO START";
+            // The start label blinks in from transparent.
+            var start = Btn("StartBtn", ui.mainPanel, main.onStartBtnClick).gameObject.Add<Text>();
+            start.text = "TAP TO START";
+            start.color = new Color(1, 1, 1, 0);
 
             ui.scorePanel = Ui("ScorePanel", canvas, active: false);
             ui.scorePanel.localPosition = new Vector3(0, 1000, 0);
