@@ -88,6 +88,8 @@ namespace Game.Tests
             Host.Wait(0.6f);
             Assert.Equal(eye.position.y, y, 3);
             int score = GameManager.Instance.index;
+            Assert.True(score < 6);
+            Assert.Null(Shown("RevivePanel/ReviveBG/CtnBtn"));
             Assert.Equal(score.ToString(), Shown("OverPanel/ScoreNum"));
             Assert.Equal(score.ToString(), Shown("OverPanel/BestNum"));
             Assert.Equal(score, PlayerPrefs.GetInt("SCORE"));
