@@ -113,8 +113,9 @@ namespace Host
                 if (!t.gameObject.activeSelf || Hides(t)) continue;
                 string p = path + t.name;
                 var text = t.GetComponent<Text>();
-                if (text != null && text.color.a > 0) lines.Add((p, "\"" + text.text + "\""));
-                else if (t.GetComponent<Button>() != null) lines.Add((p, "[button]"));
+                // A transparent label is not seen; a part with neither label nor button is listed bare.
+                if (text == null) lines.Add((p, t.GetComponent<Button>() != null ? "[button]" : ""));
+                else if (text.color.a > 0) lines.Add((p, "\"" + text.text + "\""));
                 AddUi(t, p + "/", lines);
             }
         }
@@ -149,8 +150,8 @@ namespace Host
             var now = new Dictionary<string, string>();
             foreach (var (key, value) in Screen()) now.TryAdd(key, value);
             foreach (var pair in now)
-                if (full || pair.Key == "scene") sb.AppendLine($"{pair.Key} {pair.Value}");
-                else if (!_shown.TryGetValue(pair.Key, out var old) || old != pair.Value) sb.AppendLine($"+ {pair.Key} {pair.Value}");
+                if (full || pair.Key == "scene") sb.AppendLine($"{pair.Key} {pair.Value}".TrimEnd());
+                else if (!_shown.TryGetValue(pair.Key, out var old) || old != pair.Value) sb.AppendLine($"+ {pair.Key} {pair.Value}".TrimEnd());
             if (!full)
                 foreach (var pair in _shown.Where(p => !now.ContainsKey(p.Key))) sb.AppendLine($"- {pair.Key}");
             _shown = now;

@@ -18,7 +18,7 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material _material;
-        public Material material { get => _material ??= new Material(); set => _material = value; }
+        public Material material => _material ??= new Material();
         /// <summary>A unit box seen through the object's transform.</summary>
         public Bounds bounds => Physics.Box(transform, Vector3.zero, Vector3.one);
     }
@@ -32,22 +32,19 @@ namespace UnityEngine
         public bool mute { get; set; }
         public float pitch { get; set; } = 1;
         public float volume { get; set; } = 1;
-        public bool isPlaying { get; private set; }
 
         public void Play()
         {
-            isPlaying = true;
             if (!mute) Player.Print($"[audio] {name} {clip?.name}");
         }
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
+        public void Stop() { }
+        public void Pause() { }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Animation : Behaviour { }

@@ -57,7 +57,6 @@ namespace UnityEngine
             Player.objects.Add(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;

@@ -54,13 +54,13 @@ namespace UnityEngine
             return t;
         }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             var v = localPosition + localRotation * Vector3.Scale(localScale, p);
             return _parent is null ? v : _parent.TransformPoint(v);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 w)
+        internal Vector3 InverseTransformPoint(Vector3 w)
         {
             var v = Quaternion.Inverse(localRotation) * ((_parent is null ? w : _parent.InverseTransformPoint(w)) - localPosition);
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
@@ -79,9 +79,6 @@ namespace UnityEngine
             get => _parent is null ? localRotation : _parent.rotation * localRotation;
             set => localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
-
-        public Vector3 eulerAngles => rotation.eulerAngles;
-        public Vector3 localEulerAngles => localRotation.eulerAngles;
 
         /// <summary>Moves along the object's own axes.</summary>
         public void Translate(Vector3 v) => position += rotation * v;

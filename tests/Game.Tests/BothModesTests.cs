@@ -59,9 +59,9 @@ namespace Game.Tests
             Host.Wait(0.5f);
             var yes = Ui("VideoPanel/YesBtn");
             Click("VideoPanel/YesBtn");
-            Assert.NotEqual(0f, yes.localEulerAngles.z);
+            Assert.NotEqual(0f, yes.localRotation.eulerAngles.z);
             Host.Wait(0.8f);
-            Assert.Equal(0f, yes.localEulerAngles.z);
+            Assert.Equal(0f, yes.localRotation.eulerAngles.z);
         }
 
         [Fact]
