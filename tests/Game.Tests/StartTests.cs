@@ -20,24 +20,18 @@ namespace Game.Tests
             Assert.Equal(scene, Player.SceneName);
         }
 
-        [Fact]
-        public void ModeChoiceLoadsTheModeAndFitsTheScreen()
+        [Theory]
+        [InlineData(1920, 0.85f, 0f, "ModeOneBtn", "SCENE_MODE_ONE_EN")]
+        [InlineData(2160, 1f, 20f, "ModeTwoBtn", "SCENE_MODE_TWO_EN")]
+        public void ModeChoiceLoadsTheModeAndFitsTheScreen(int height, float modeHeight, float titleY, string button, string scene)
         {
-            Start(width: 1080, height: 1920);
+            Start(width: 1080, height: height);
             Host.Scene("SCENE_MENU");
             Host.Wait(0.1f);
-            Assert.Equal(0.85f, Ui("MainUI/ModeBG").localScale.y);
-            Assert.Equal(0f, ((RectTransform)Ui("MainUI/TitleBG")).anchoredPosition.y);
-            Click("ModeOneBtn");
-            Assert.Equal("SCENE_MODE_ONE_EN", Player.SceneName);
-
-            Start(width: 1080, height: 2160);
-            Host.Scene("SCENE_MENU");
-            Host.Wait(0.1f);
-            Assert.Equal(1f, Ui("MainUI/ModeBG").localScale.y);
-            Assert.Equal(20f, ((RectTransform)Ui("MainUI/TitleBG")).anchoredPosition.y);
-            Click("ModeTwoBtn");
-            Assert.Equal("SCENE_MODE_TWO_EN", Player.SceneName);
+            Assert.Equal(modeHeight, Ui("MainUI/ModeBG").localScale.y);
+            Assert.Equal(titleY, ((RectTransform)Ui("MainUI/TitleBG")).anchoredPosition.y);
+            Click(button);
+            Assert.Equal(scene, Player.SceneName);
         }
     }
 }
