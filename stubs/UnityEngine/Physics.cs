@@ -11,7 +11,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger;
-        public bool enabled = true;
         internal virtual Bounds WorldBox() => default;
 
         internal Rigidbody body
@@ -73,7 +72,7 @@ namespace UnityEngine
 
         static IEnumerable<Collider> Active() => Player.objects
             .Where(o => !o.destroyed && o.activeInHierarchy)
-            .SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled);
+            .SelectMany(o => o.components.OfType<Collider>());
 
         /// <summary>Tests the boxes of active colliders on the mask's layers; the nearest hit wins.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
