@@ -109,7 +109,8 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             var colliders = Active().ToList();
-            foreach (var rb in colliders.Select(c => c.body).Where(b => b != null).Distinct())
+            var bodies = colliders.Select(c => c.body).ToList();
+            foreach (var rb in bodies.Where(b => b != null).Distinct())
             {
                 if (!rb.isKinematic)
                 {
@@ -123,7 +124,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.body, rb = b.body;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
                     if ((ra == null && rb == null) || ra == rb) continue;
                     Bounds ba = a.WorldBox(), bb = b.WorldBox();
                     if (Overlap(ba, bb, 0) <= 0 || Overlap(ba, bb, 1) <= 0 || Overlap(ba, bb, 2) <= 0) continue;
