@@ -68,6 +68,17 @@ namespace Host
 
         static Transform Canvas() => Ui("Canvas", null);
 
+        /// <summary>The loading overlay, hidden by its CanvasGroup until showLoad.</summary>
+        static Transform LoadPanel(Transform canvas)
+        {
+            var panel = Ui("LoadPanel", canvas);
+            var group = panel.gameObject.Add<CanvasGroup>();
+            group.alpha = 0;
+            group.interactable = group.blocksRaycasts = false;
+            Label("LoadText", panel, "LOADING");
+            return panel;
+        }
+
         static void Effect(Button b, UIFXCtrl.FXType fx) => b.gameObject.Add<UIFXCtrl>().FX = fx;
 
         static GameObject Body(string name, Transform parent, Vector3 position, Vector3 scale, Vector3 colliderSize, bool trigger = false, bool active = true)
@@ -164,11 +175,7 @@ namespace Host
             var canvas = Canvas();
             var ui = canvas.gameObject.Add<UIController>();
             ui.darkBG = Ui("DarkBG", canvas, active: false);
-            ui.loadPanel = Ui("LoadPanel", canvas);
-            var load = ui.loadPanel.gameObject.Add<CanvasGroup>();
-            load.alpha = 0;
-            load.interactable = load.blocksRaycasts = false;
-            Label("LoadText", ui.loadPanel, "LOADING");
+            ui.loadPanel = LoadPanel(canvas);
 
             // Main panel: opened by showMainPanel, its parts sliding in from off screen.
             ui.mainPanel = Ui("MainPanel", canvas, active: false);
@@ -383,11 +390,7 @@ namespace Host
             Effect(Btn("YesBtn", ui.videoPanel, video.onYesBtnClk), UIFXCtrl.FXType.rock);
             Btn("NoBtn", ui.videoPanel, video.onNoBtnClk);
 
-            ui.loadPanel = Ui("LoadPanel", canvas);
-            var load = ui.loadPanel.gameObject.Add<CanvasGroup>();
-            load.alpha = 0;
-            load.interactable = load.blocksRaycasts = false;
-            Label("LoadText", ui.loadPanel, "LOADING");
+            ui.loadPanel = LoadPanel(canvas);
         }
     }
 }

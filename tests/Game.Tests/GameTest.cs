@@ -66,6 +66,12 @@ namespace Game.Tests
             return game.index;
         }
 
+        /// <summary>Waits, at most the given frames, for mode two's run to leave play.</summary>
+        protected void UntilTheRunEnds(int frames)
+        {
+            for (int i = 0; i < frames && MODE_TWO.GameState.state == MODE_TWO.GameState.State.Play; i++) Host.Wait(1 / 60f);
+        }
+
         /// <summary>Mode one in play, reached from mode two's start button.</summary>
         protected void ModeOneInPlay(int width = 1080, int height = 1920)
         {

@@ -81,7 +81,7 @@ namespace Game.Tests
             PlayModeTwo(3);
             var eye = GameManager.Instance.Eye;
             float y = eye.position.y;
-            for (int i = 0; i < 600 && GameState.state == GameState.State.Play; i++) Host.Wait(1 / 60f);
+            UntilTheRunEnds(600);
             Host.Wait(0.3f);
             Assert.NotEqual(y, eye.position.y);
             Assert.Null(Shown("OverPanel/RetryBtn"));
@@ -102,7 +102,7 @@ namespace Game.Tests
             ModeTwoMenu();
             Click("MainPanel/ModeBtn");
             Assert.Equal(7, PlayModeTwo(7));
-            for (int i = 0; i < 600 && GameState.state == GameState.State.Play; i++) Host.Wait(1 / 60f);
+            UntilTheRunEnds(600);
             Host.Wait(1);
             int score = GameManager.Instance.index;
             Assert.NotNull(Shown("RevivePanel/ReviveBG/TimeNum"));

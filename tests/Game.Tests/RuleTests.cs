@@ -89,24 +89,19 @@ namespace Game.Tests
             Assert.NotNull(Shown("OverPanel/RetryBtn"));
         }
 
-        void UntilTheRunEnds()
-        {
-            for (int i = 0; i < 900 && MODE_TWO.GameState.state == MODE_TWO.GameState.State.Play; i++) Host.Wait(1 / 60f);
-        }
-
         [Fact]
         public void ModeTwoOffersTheReviveOnlyOnceARun()
         {
             ModeTwoMenu();
             Click("MainPanel/ModeBtn");
             Assert.Equal(7, PlayModeTwo(7));
-            UntilTheRunEnds();
+            UntilTheRunEnds(900);
             Host.Wait(1);
             Click("CtnBtn");
             Host.Reward("1");
             Host.Wait(3.5f);
             Assert.Equal(MODE_TWO.GameState.State.Play, MODE_TWO.GameState.state);
-            UntilTheRunEnds();
+            UntilTheRunEnds(900);
             Host.Wait(1.5f);
             Assert.Null(Shown("RevivePanel/ReviveBG/CtnBtn"));
             Assert.NotNull(Shown("OverPanel/RetryBtn"));
@@ -118,7 +113,7 @@ namespace Game.Tests
             ModeTwoMenu();
             Click("MainPanel/ModeBtn");
             Assert.Equal(7, PlayModeTwo(7));
-            UntilTheRunEnds();
+            UntilTheRunEnds(900);
             Host.Wait(5);
             Assert.NotNull(Shown("RevivePanel/ReviveBG/XBtn"));
             Host.Wait(1.5f);
@@ -128,7 +123,7 @@ namespace Game.Tests
             Click("RetryBtn");
             Host.Wait(0.5f);
             Assert.Equal(7, PlayModeTwo(7));
-            UntilTheRunEnds();
+            UntilTheRunEnds(900);
             Host.Wait(1);
             Click("RevivePanel/ReviveBG/XBtn");
             Host.Wait(1);
