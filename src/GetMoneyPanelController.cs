@@ -21,5 +21,6 @@ public class GetMoneyPanelController : PersistentSingleton<GetMoneyPanelControll
     {
         PersistentSingleton<AudioManager>.Instance.playWhichAudio(7);
         PersistentSingleton<UIController>.Instance.getMoneyPanel.gameObject.SetActive(false);
+        UIState.state = UIState.State.StoreUI;
     }
 }

@@ -188,6 +188,7 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
     {
         _sureToBuyImg.DOScale(0, 0.3f).OnComplete(() => {
             _sureToBuyImg.gameObject.SetActive(false);
+            UIState.state = UIState.State.StoreUI;
         });
     }
 }

@@ -232,9 +232,14 @@ namespace Game.Tests
             Assert.Equal(UIState.State.MainUI, UIState.state);
 
             Click("MainPanel/StoreBtn");
-            Host.Wait(0.5f);
+            Host.Wait(0.6f);
+            Click("Item2");
+            Host.Wait(0.3f);
             Host.Back();
-            Host.Wait(0.5f);
+            Assert.Null(Shown("GetMoneyPanel/CancelBtn"));
+            Host.Wait(0.3f);
+            Host.Back();
+            Host.Wait(0.8f);
             Assert.Null(Shown("StorePanel/BackBtn"));
             Assert.NotNull(Shown("MainPanel/StoreBtn"));
 
