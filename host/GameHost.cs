@@ -64,6 +64,8 @@ namespace Host
             var button = target?.GetComponent<Button>();
             if (button == null) return $"{path}: no such button";
             if (!button.gameObject.activeInHierarchy) return $"{path}: not active";
+            for (var t = target; t != canvas; t = t.parent)
+                if (Hides(t) is string why) return $"{path}: {(t == target ? "" : t.name + " is ")}{why}";
             button.onClick.Invoke();
             Player.Frame();
             return null;
@@ -78,45 +80,67 @@ namespace Host
             }
         }
 
-        /// <summary>What a part of the UI hides: a scale of 0, a transparent CanvasGroup, or a place
-        /// off the screen.</summary>
-        static bool Hides(Transform t)
+        /// <summary>Why a part of the UI is hidden: a scale of 0, a transparent CanvasGroup, or a place
+        /// off the screen; null when it is not.</summary>
+        static string Hides(Transform t)
         {
             var s = t.localScale;
-            if (s.x == 0 || s.y == 0) return true;
+            if (s.x == 0 || s.y == 0) return "scaled to 0";
             var group = t.GetComponent<CanvasGroup>();
-            if (group != null && group.alpha <= 0) return true;
+            if (group != null && group.alpha <= 0) return "transparent";
             var anchored = (t as RectTransform)?.anchoredPosition ?? default;
             Scenes.anchors.TryGetValue(t, out int edge);
             float x = anchored.x + t.localPosition.x, y = edge * 960 + anchored.y + t.localPosition.y;
-            return Math.Abs(x) > 540 || Math.Abs(y) > 960;
+            return Math.Abs(x) > 540 || Math.Abs(y) > 960 ? "off the screen" : null;
         }
 
-        /// <summary>The scene and game time; each UI part on screen with its text; each active
-        /// object with a collider outside the canvas, with its position.</summary>
-        public List<(string key, string value)> Screen()
+        /// <summary>A part's anchored place when not (0, 0), its scale when not 1, and its turn when
+        /// not 0.</summary>
+        static string Placed(Transform t)
+        {
+            var sb = new StringBuilder();
+            var anchored = (t as RectTransform)?.anchoredPosition ?? default;
+            string x = N(anchored.x + t.localPosition.x), y = N(anchored.y + t.localPosition.y);
+            if (x != "0" || y != "0") sb.Append($" at ({x}, {y})");
+            string sx = N(t.localScale.x), sy = N(t.localScale.y);
+            if (sx != "1" || sy != "1") sb.Append(sx == sy ? $" x{sx}" : $" x({sx}, {sy})");
+            float z = t.localRotation.eulerAngles.z;
+            string turn = N(z > 180 ? z - 360 : z);
+            if (turn != "0") sb.Append(" turn " + turn);
+            return sb.ToString();
+        }
+
+        static string N(float f)
+        {
+            float r = MathF.Round(f, 2);
+            return (r == 0 ? 0 : r).ToString("0.##", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The scene and game time; each UI part on screen with its text, and where it stands
+        /// when placed; each active object with a collider outside the canvas, with its position.</summary>
+        public List<(string key, string value)> Screen(bool placed = false)
         {
             var lines = new List<(string, string)> { ("scene", $"{Player.SceneName} t={Time.realtimeSinceStartup.ToString("0.00", CultureInfo.InvariantCulture)}") };
             var canvas = Canvas();
-            if (canvas != null) AddUi(canvas, "", lines);
+            if (canvas != null) AddUi(canvas, "", lines, placed);
             foreach (var go in Player.ActiveObjects)
                 if (go.GetComponent<Collider>() != null && go.transform.root != canvas)
                     lines.Add((go.name, go.transform.position.ToString()));
             return lines;
         }
 
-        static void AddUi(Transform parent, string path, List<(string, string)> lines)
+        static void AddUi(Transform parent, string path, List<(string, string)> lines, bool placed)
         {
             for (int i = 0; i < parent.childCount; i++)
             {
                 var t = parent.GetChild(i);
-                if (!t.gameObject.activeSelf || Hides(t)) continue;
-                string p = path + t.name;
+                if (!t.gameObject.activeSelf || Hides(t) != null) continue;
+                string p = path + t.name, where = placed ? Placed(t) : "";
                 var text = t.GetComponent<Text>();
                 // A transparent label is not seen; a part with neither label nor button is listed bare.
-                if (text == null) lines.Add((p, t.GetComponent<Button>() != null ? "[button]" : ""));
-                else if (text.color.a > 0) lines.Add((p, "\"" + text.text + "\""));
-                AddUi(t, p + "/", lines);
+                if (text == null) lines.Add((p, ((t.GetComponent<Button>() != null ? "[button]" : "") + where).TrimStart()));
+                else if (text.color.a > 0) lines.Add((p, "\"" + text.text + "\"" + where));
+                AddUi(t, p + "/", lines, placed);
             }
         }
 
@@ -149,7 +173,7 @@ namespace Host
             }
             var now = new Dictionary<string, string>();
             foreach (var (key, value) in Screen()) now.TryAdd(key, value);
-            foreach (var pair in now)
+            foreach (var pair in full ? Screen(placed: true).DistinctBy(l => l.key).ToDictionary(l => l.key, l => l.value) : now)
                 if (full || pair.Key == "scene") sb.AppendLine($"{pair.Key} {pair.Value}".TrimEnd());
                 else if (!_shown.TryGetValue(pair.Key, out var old) || old != pair.Value) sb.AppendLine($"+ {pair.Key} {pair.Value}".TrimEnd());
             if (!full)
