@@ -88,10 +88,16 @@ namespace Host
             if (s.x == 0 || s.y == 0) return "scaled to 0";
             var group = t.GetComponent<CanvasGroup>();
             if (group != null && group.alpha <= 0) return "transparent";
-            var anchored = (t as RectTransform)?.anchoredPosition ?? default;
+            var (x, y) = Place(t);
             Scenes.anchors.TryGetValue(t, out int edge);
-            float x = anchored.x + t.localPosition.x, y = edge * 960 + anchored.y + t.localPosition.y;
-            return Math.Abs(x) > 540 || Math.Abs(y) > 960 ? "off the screen" : null;
+            return Math.Abs(x) > 540 || Math.Abs(edge * 960 + y) > 960 ? "off the screen" : null;
+        }
+
+        /// <summary>Where a part stands from its anchor: its anchored place plus its local one.</summary>
+        static (float x, float y) Place(Transform t)
+        {
+            var anchored = (t as RectTransform)?.anchoredPosition ?? default;
+            return (anchored.x + t.localPosition.x, anchored.y + t.localPosition.y);
         }
 
         /// <summary>A part's anchored place when not (0, 0), its scale when not 1, and its turn when
@@ -99,8 +105,8 @@ namespace Host
         static string Placed(Transform t)
         {
             var sb = new StringBuilder();
-            var anchored = (t as RectTransform)?.anchoredPosition ?? default;
-            string x = N(anchored.x + t.localPosition.x), y = N(anchored.y + t.localPosition.y);
+            var place = Place(t);
+            string x = N(place.x), y = N(place.y);
             if (x != "0" || y != "0") sb.Append($" at ({x}, {y})");
             string sx = N(t.localScale.x), sy = N(t.localScale.y);
             if (sx != "1" || sy != "1") sb.Append(sx == sy ? $" x{sx}" : $" x({sx}, {sy})");
