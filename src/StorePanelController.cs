@@ -182,6 +182,7 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
         showChoose();
         _sureToBuyImg.DOScale(0, 0.3f).OnComplete(() => {
             _sureToBuyImg.gameObject.SetActive(false);
+            UIState.state = UIState.State.StoreUI;
         });
     }
     public void onNoBtnClick()

@@ -238,6 +238,12 @@ namespace Game.Tests
             Host.Back();
             Assert.Null(Shown("GetMoneyPanel/CancelBtn"));
             Host.Wait(0.3f);
+            Click("StorePanel/MoneyPanel/AddBtn");
+            Host.Reward("500");
+            Click("Item3");
+            Host.Wait(0.4f);
+            Click("BuyBtn");
+            Host.Wait(0.4f);
             Host.Back();
             Host.Wait(0.8f);
             Assert.Null(Shown("StorePanel/BackBtn"));
