@@ -104,6 +104,7 @@ namespace MODE_TWO
             PlayerPrefs.SetInt("SUD", 1);
             // The click sound plays after unmuting when turning sound on, and before muting when
             // turning it off, so it is heard in both cases.
+            AudioManager.Instance.btnClkSoundPlay();
             AudioManager.Instance.soundMute(1);
             _soundOnBtn.DOScale(0, 0.1f);
             _soundOffBtn.DOScale(1, 0.2f);
@@ -112,8 +113,8 @@ namespace MODE_TWO
         public void onSoundOffBtnClick()
         {
             PlayerPrefs.SetInt("SUD", 0);
-            AudioManager.Instance.btnClkSoundPlay();
             AudioManager.Instance.soundMute(0);
+            AudioManager.Instance.btnClkSoundPlay();
             _soundOnBtn.DOScale(1, 0.2f);
             _soundOffBtn.DOScale(0, 0.1f);
         }
