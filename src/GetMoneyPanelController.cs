@@ -19,8 +19,8 @@ public class GetMoneyPanelController : PersistentSingleton<GetMoneyPanelControll
 
     public void onCancelBtnClick()
     {
-        PersistentSingleton<AudioManager>.Instance.playWhichAudio(7);
-        PersistentSingleton<UIController>.Instance.getMoneyPanel.gameObject.SetActive(false);
+        AudioManager.Instance.playWhichAudio(7);
+        UIController.Instance.getMoneyPanel.gameObject.SetActive(false);
         UIState.state = UIState.State.StoreUI;
     }
 }

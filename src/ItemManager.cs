@@ -122,7 +122,7 @@ public class ItemManager : MonoBehaviour {
         _itemShow = PlayerPrefs.GetInt("Item" + _bottleIndex);
         if (_itemShow > 0)
         {
-            PersistentSingleton<AudioManager>.Instance.playWhichAudio(5);
+            AudioManager.Instance.playWhichAudio(5);
             // An owned item is equipped at once by storing its zero-based index.
             PlayerPrefs.SetInt(GameData.CHOOSE, _bottleIndex - 1);
             PlayerPrefs.SetInt("Item" + _bottleIndex, 1);
@@ -130,13 +130,13 @@ public class ItemManager : MonoBehaviour {
         }
         else if(_moneyGet >= _moneyNeed)
         {
-            PersistentSingleton<AudioManager>.Instance.playWhichAudio(7);
+            AudioManager.Instance.playWhichAudio(7);
             // No coins are deducted here. This only opens the confirmation.
             StorePanelController.instance.showSureToBuy(_bottleIndex);
         }
         else
         {
-            PersistentSingleton<UIController>.Instance.showGetMoneyPanel();
+            UIController.Instance.showGetMoneyPanel();
         }
         // Runs in every branch, so the coin display is refreshed after each click.
         StorePanelController.instance.showCoins();   //更新把钱

@@ -14,16 +14,15 @@ public class PersistentSingleton<T> : MonoBehaviour where T : Component
         get
         {
             // The first access looks in the scene, and only creates a new object if none is found.
-            if (PersistentSingleton<T>._instance == null)
+            if (_instance == null)
             {
-                PersistentSingleton<T>._instance = GameObject.FindObjectOfType<T>();
-                if (PersistentSingleton<T>._instance == null)
+                _instance = GameObject.FindObjectOfType<T>();
+                if (_instance == null)
                 {
-                    GameObject gameObject = new GameObject();
-                    PersistentSingleton<T>._instance = gameObject.AddComponent<T>();
+                    _instance = new GameObject().AddComponent<T>();
                 }
             }
-            return PersistentSingleton<T>._instance;
+            return _instance;
         }
     }
 
@@ -36,18 +35,18 @@ public class PersistentSingleton<T> : MonoBehaviour where T : Component
         if (!Application.isPlaying)                                                 //判断是否在运行
             return;
 
-        if (PersistentSingleton<T>._instance == null)                               //判断单例是否合法，合法的已赋值
+        if (_instance == null)                                                      //判断单例是否合法，合法的已赋值
         {
-            PersistentSingleton<T>._instance = this as T;                           //合法，单例赋值
-            DontDestroyOnLoad(base.transform.gameObject);                           //合法，关联节点跨场景加载
+            _instance = this as T;                                                  //合法，单例赋值
+            DontDestroyOnLoad(gameObject);                                          //合法，关联节点跨场景加载
             _enabled = true;                                                        //合法，切换状态启动
         }
         else
         {
             // Comparing against this stops an object from destroying itself when the getter
             // already assigned it before its Awake ran.
-            if (this != PersistentSingleton<T>._instance)                           //不合法，侵入节点销毁            
-                Destroy(base.gameObject);
+            if (this != _instance)                                                  //不合法，侵入节点销毁            
+                Destroy(gameObject);
         }
     }
 }

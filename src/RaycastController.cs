@@ -139,12 +139,12 @@ public class RaycastController : MonoBehaviour
                                                 transform.position.z - _rayDistance), _hitInfo.point, Color.red);
                 // Set every frame during play, so it is true only while at least one ray finds a
                 // block.
-                PersistentSingleton<GameController>.Instance.isTriggered = true;
+                GameController.Instance.isTriggered = true;
             }
             else
             {
               
-                PersistentSingleton<GameController>.Instance.isTriggered = false;
+                GameController.Instance.isTriggered = false;
             }
         }      
     }

@@ -87,29 +87,29 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
     public void onBackBtnClick()
     {
         Advertisement.Instance.ShowAdmobBar();
-        PersistentSingleton<AudioManager>.Instance.playWhichAudio(7);
+        AudioManager.Instance.playWhichAudio(7);
         switch (GameState.state)
         {
             case GameState.State.Load:
-                PersistentSingleton<UIController>.Instance.storePanel.DOLocalMoveX(-1000, 0.4f).OnComplete(() =>
+                UIController.Instance.storePanel.DOLocalMoveX(-1000, 0.4f).OnComplete(() =>
                 {
-                    PersistentSingleton<UIController>.Instance.storePanel.gameObject.SetActive(false);
+                    UIController.Instance.storePanel.gameObject.SetActive(false);
                 });
-                PersistentSingleton<UIController>.Instance.showMainPanel();
-                PersistentSingleton<GameController>.Instance.firCube.SetActive(true);
-                PersistentSingleton<GameController>.Instance.secCube.SetActive(true);
-                PersistentSingleton<GameController>.Instance.Bottle.SetActive(true);
+                UIController.Instance.showMainPanel();
+                GameController.Instance.firCube.SetActive(true);
+                GameController.Instance.secCube.SetActive(true);
+                GameController.Instance.Bottle.SetActive(true);
                 MainPanelController.instance.blinkPause(false);
                 break;
             case GameState.State.Over:
-                PersistentSingleton<UIController>.Instance.storePanel.DOLocalMoveX(-1000, 0.4f).OnComplete(() =>
+                UIController.Instance.storePanel.DOLocalMoveX(-1000, 0.4f).OnComplete(() =>
                 {
-                    PersistentSingleton<UIController>.Instance.storePanel.gameObject.SetActive(false);
+                    UIController.Instance.storePanel.gameObject.SetActive(false);
                 });
-                PersistentSingleton<GameController>.Instance.firCube.SetActive(true);
-                PersistentSingleton<GameController>.Instance.secCube.SetActive(true);
-                PersistentSingleton<GameController>.Instance.Bottle.SetActive(true);
-                PersistentSingleton<UIController>.Instance.showOverPanel();
+                GameController.Instance.firCube.SetActive(true);
+                GameController.Instance.secCube.SetActive(true);
+                GameController.Instance.Bottle.SetActive(true);
+                UIController.Instance.showOverPanel();
                 break;
             default:
                 Debug.LogError("面板错误");
@@ -140,7 +140,7 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
             // This check does not depend on i, so in the Over state the bottle is reset 20 times
             // per call.
             if(GameState.state == GameState.State.Over)
-            {  PersistentSingleton<GameController>.Instance.resetBottle(); }
+            {  GameController.Instance.resetBottle(); }
         }
         // GameData.CHOOSE is stored as a 0-based index. A stored value outside 0 to 19 throws here.
         _choose[choose].SetActive(true);
@@ -163,7 +163,7 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
     }
     public void onBuyBtnClick()
     {
-        PersistentSingleton<AudioManager>.Instance.playWhichAudio(9);
+        AudioManager.Instance.playWhichAudio(9);
         int payCoin = 0;     
         // Price is (item - 1) × 200. For example, item 1 costs 0 and item 5 costs 800.
         payCoin = (_Choose - 1) * 200;

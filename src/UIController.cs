@@ -118,7 +118,7 @@ public class UIController : PersistentSingleton<UIController>
                     Debug.LogError("界面未加载");
                     break;
                 case UIState.State.QuitUI:
-                    PersistentSingleton<QuitPanelController>.Instance.onNoBtnClick();
+                    QuitPanelController.Instance.onNoBtnClick();
                     break;
                 case UIState.State.MainUI:
                     showQuitPanel();
@@ -135,7 +135,7 @@ public class UIController : PersistentSingleton<UIController>
                     RevivePanelController.instance.onXBtnClick();
                     break;
                 case UIState.State.GetMoneyUI:
-                    PersistentSingleton<GetMoneyPanelController>.Instance.onCancelBtnClick();
+                    GetMoneyPanelController.Instance.onCancelBtnClick();
                     break;
                 case UIState.State.SureToBuyUI:
                     StorePanelController.instance.onNoBtnClick();
@@ -285,7 +285,7 @@ public class UIController : PersistentSingleton<UIController>
     }
     public void showGetMoneyPanel()
     {
-        PersistentSingleton<AudioManager>.Instance.playWhichAudio(8);
+        AudioManager.Instance.playWhichAudio(8);
         getMoneyPanel.gameObject.SetActive(true);
         // Unlike the other panels, the state is set at once because there is no tween to wait for.
         UIState.state = UIState.State.GetMoneyUI;

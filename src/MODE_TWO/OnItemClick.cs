@@ -44,8 +44,8 @@ namespace MODE_TWO
         private void OnClick()
         {
             // Selection goes through the store panel, which reads currentItem before onItemClick.
-            PersistentSingleton<StorePanelCtrl>.Instance.currentItem = _currentItem;
-            PersistentSingleton<StorePanelCtrl>.Instance.onItemClick();
+            StorePanelCtrl.Instance.currentItem = _currentItem;
+            StorePanelCtrl.Instance.onItemClick();
         }
     }
 }
