@@ -71,7 +71,7 @@ public class GameController : PersistentSingleton<GameController>
 	void Start ()
 	{
 
-		selectWhichBottle (PlayerPrefs.GetInt ("SELECTED", 0), 18);
+		selectWhichBottle (PlayerPrefs.GetInt ("SELECTED", 0), GameData.BOTTLE_COUNT);
 
 		if (_roll < 0.5f) {
 			_cubeNextPos = new Vector3 (-200, 0, 200);

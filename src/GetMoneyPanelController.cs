@@ -19,7 +19,7 @@ public class GetMoneyPanelController : PersistentSingleton<GetMoneyPanelControll
 
     public void onCancelBtnClick()
     {
-        AudioManager.Instance.playWhichAudio(7);
+        AudioManager.Instance.playWhichAudio((int)AudioManager.AudioName.Button);
         UIController.Instance.getMoneyPanel.gameObject.SetActive(false);
         UIState.state = UIState.State.StoreUI;
     }

@@ -130,7 +130,7 @@ public class ItemManager : MonoBehaviour {
         }
         else if(_moneyGet >= _moneyNeed)
         {
-            AudioManager.Instance.playWhichAudio(7);
+            AudioManager.Instance.playWhichAudio((int)AudioManager.AudioName.Button);
             // No coins are deducted here. This only opens the confirmation.
             StorePanelController.instance.showSureToBuy(_bottleIndex);
         }

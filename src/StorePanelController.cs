@@ -87,7 +87,7 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
     public void onBackBtnClick()
     {
         Advertisement.Instance.ShowAdmobBar();
-        AudioManager.Instance.playWhichAudio(7);
+        AudioManager.Instance.playWhichAudio((int)AudioManager.AudioName.Button);
         switch (GameState.state)
         {
             case GameState.State.Load:
