@@ -136,8 +136,7 @@ public class GameController : PersistentSingleton<GameController>
 
 	private float _random (float min, float max)
 	{
-		float result = UnityEngine.Random.Range (min, max);
-		return result;
+		return UnityEngine.Random.Range (min, max);
 	}
 
    
@@ -291,9 +290,8 @@ public class GameController : PersistentSingleton<GameController>
 			cubeList [20].SetActive (false);
 			cubeList.RemoveAt (20);
 		}
-		GameObject target = null;
 		cubeList [index].SetActive (true);
-		target = cubeList [index];
+		GameObject target = cubeList [index];
 		cubeList.Add (target);
 		// Only with two or more history entries do current and target platforms exist.
 		if (cubeList.Count >= 22) {

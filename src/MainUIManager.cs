@@ -48,7 +48,6 @@ public class MainUIManager : MonoBehaviour
     /// </summary>
     private IEnumerator _loadSceneAsync(string sceneName)
     {
-      AsyncOperation async= SceneManager.LoadSceneAsync(sceneName);
-      yield return async;
+      yield return SceneManager.LoadSceneAsync(sceneName);
     }
 }

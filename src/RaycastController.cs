@@ -49,8 +49,7 @@ public class RaycastController : MonoBehaviour
                     _instance = FindObjectOfType<RaycastController>();
                     if (_instance == null)
                     {
-                        GameObject gameObject = new GameObject();
-                        _instance = gameObject.AddComponent<RaycastController>();
+                        _instance = new GameObject().AddComponent<RaycastController>();
                     }
                 }
             }

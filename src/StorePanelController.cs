@@ -50,9 +50,9 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
         if (GameData.GetScreenSize() >= 210)
         {
             Advertisement.Instance.HideAdmobBar();
-            DG.Tweening.ShortcutExtensions46.DOAnchorPosY(_titleTex.GetComponent<RectTransform>(), -120, 0.2f);
-            DG.Tweening.ShortcutExtensions46.DOAnchorPosY(_moneyPanel.GetComponent<RectTransform>(), -80, 0.2f);
-            DG.Tweening.ShortcutExtensions46.DOAnchorPosY(_backBtn.GetComponent<RectTransform>(), 120, 0.2f);
+            _titleTex.GetComponent<RectTransform>().DOAnchorPosY(-120, 0.2f);
+            _moneyPanel.GetComponent<RectTransform>().DOAnchorPosY(-80, 0.2f);
+            _backBtn.GetComponent<RectTransform>().DOAnchorPosY(120, 0.2f);
             _scrollView.GetComponent<RectTransform>().offsetMax = new Vector2(GetComponent<RectTransform>().offsetMax.y, -190);
             _scrollView.GetChild(0).GetComponent<RectTransform>().offsetMin = new Vector2(GetComponent<RectTransform>().offsetMax.y, 160);
         }
@@ -164,9 +164,8 @@ public class StorePanelController : PersistentSingleton<StorePanelController>
     public void onBuyBtnClick()
     {
         AudioManager.Instance.playWhichAudio(9);
-        int payCoin = 0;     
         // Price is (item - 1) × 200. For example, item 1 costs 0 and item 5 costs 800.
-        payCoin = (_Choose - 1) * 200;
+        int payCoin = (_Choose - 1) * 200;
         // The balance is not checked before paying, so the amount is taken off whatever the
         // current coin count is.
         GameData.updateCoins(-payCoin);

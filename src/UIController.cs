@@ -90,10 +90,10 @@ public class UIController : PersistentSingleton<UIController>
         if (GameData.readRetryEnable() == 1)
         {
             showScorePanel(true);
-            StartCoroutine((DelayEvent.DelayTodo(() =>
+            StartCoroutine(DelayEvent.DelayTodo(() =>
             {
                 GameState.state = GameState.State.Play;      //开始游戏
-            }, 0.5f)));
+            }, 0.5f));
             GameData.setRetryEnable(false);
             Advertisement.Instance.HideAdmobBar();
         }
@@ -187,10 +187,10 @@ public class UIController : PersistentSingleton<UIController>
 
         // The state switches to ScoreUI after 0.6 seconds, which is just after the 0.5-second
         // slide-in below finishes.
-        StartCoroutine((DelayEvent.DelayTodo(() =>   //加载积分界面
+        StartCoroutine(DelayEvent.DelayTodo(() =>   //加载积分界面
         {
             UIState.state = UIState.State.ScoreUI;     //gameState和scoreUI状态切换
-        }, 0.6f)));
+        }, 0.6f));
         switch (GameState.state)
         {
             case GameState.State.Load:

@@ -24,7 +24,7 @@ namespace MODE_TWO
 
         private void OnEnable()
         {
-            _equipedLab.GetComponent<Text>().supportRichText = true;
+            _equipedLab.supportRichText = true;
             if (GameData.isEnglish)
             {
                 _equipLab.text = "EQUIP";

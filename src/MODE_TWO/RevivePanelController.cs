@@ -31,7 +31,7 @@ namespace MODE_TWO
         private void Start()
         {
             // Registers GetRevive as the ad reward callback when the panel first starts.
-            Advertisement.Instance.GetReward = new Advertisement.rewardDelegate(GetRevive);
+            Advertisement.Instance.GetReward = GetRevive;
             _countStart = false;
             _fillAmount = _timeRound.GetComponent<Image>().fillAmount;
             // The countdown starts half a second after the panel appears.

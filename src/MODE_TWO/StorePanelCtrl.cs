@@ -209,8 +209,7 @@ namespace MODE_TWO
         /// <param name="itemIndex"></param>
         private void _showInStore(int itemIndex)
         {
-            int priceState = 0;
-            priceState = PlayerPrefs.GetInt(ITEM+itemIndex, 0);
+            int priceState = PlayerPrefs.GetInt(ITEM+itemIndex, 0);
             switch (priceState)
             {
                 case 0:
