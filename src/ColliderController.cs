@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ColliderController : PersistentSingleton<ColliderController>
 {
-	private const string TARGET_TAG_NAME_01 = "Bottle";
+	private const string TARGET_TAG_NAME = "Bottle";
 
 	protected override void Awake ()
 	{
@@ -13,7 +13,7 @@ public class ColliderController : PersistentSingleton<ColliderController>
 	{
 		// Gem pickup: plays sound 3, adds one gem and one coin, then hides the diamond so it
 		// cannot trigger again.
-		if (other.CompareTag (TARGET_TAG_NAME_01)) {
+		if (other.CompareTag (TARGET_TAG_NAME)) {
 			AudioManager.Instance.playWhichAudio (3);
 			GameData.gemNum++;
 			GameData.updateCoins (1);

@@ -30,14 +30,14 @@ public class GameController : PersistentSingleton<GameController>
 	private float _deltaZ;
 	private float _pressDuration;
 	private float _jumpPower;
-	private int _index1;
-	private int _index2;
+	private int _lastCubeIndex;
+	private int _secondLastCubeIndex;
 	/// <summary>
 	/// Index of the platform stood on; compared against the next landing to spot a hop onto the
 	/// same platform.
 	/// </summary>
 	private int _currentStandIndex = -1;
-	private int _preventStandIndex = -1; 
+	private int _previousStandIndex = -1; 
 	public bool isTriggered;
 	private bool _isMoveFinished;
 	private float _roll;
@@ -63,8 +63,8 @@ public class GameController : PersistentSingleton<GameController>
 		_roll = _random (0, 1);
 		_distance = 0;
 		_appearRate = 0;
-		_index1 = -1;
-		_index2 = -1;
+		_lastCubeIndex = -1;
+		_secondLastCubeIndex = -1;
 		GameState.state = GameState.State.Load;
 	}
 
@@ -280,10 +280,10 @@ public class GameController : PersistentSingleton<GameController>
 		// Picks from the first 20 pooled platforms, avoiding the last two picked so neither
 		// visible one is moved.
 		int index = UnityEngine.Random.Range (0, 20);
-		while (index == _index1 || index == _index2)
+		while (index == _lastCubeIndex || index == _secondLastCubeIndex)
 			index = UnityEngine.Random.Range (0, 20);
-		_index2 = _index1;
-		_index1 = index;
+		_secondLastCubeIndex = _lastCubeIndex;
+		_lastCubeIndex = index;
 		// Entries from index 20 onward are the active platform history; the oldest is hidden once
 		// 23 entries exist.
 		if (cubeList.Count >= 23) {
@@ -297,16 +297,16 @@ public class GameController : PersistentSingleton<GameController>
 		if (cubeList.Count >= 22) {
 			firCube = cubeList [cubeList.Count -2];
 			_zCubeScale = firCube.transform.localScale.z;
-			float res1 = firCube.GetComponent<Renderer> ().bounds.extents.x;
-			float res2 = firCube.GetComponent<Renderer> ().bounds.extents.z;
-			float max1 = res1 >= res2 ? res1 : res2;
+			float firExtentX = firCube.GetComponent<Renderer> ().bounds.extents.x;
+			float firExtentZ = firCube.GetComponent<Renderer> ().bounds.extents.z;
+			float firHalfExtent = firExtentX >= firExtentZ ? firExtentX : firExtentZ;
 			secCube = cubeList [cubeList.Count - 1];
-			float res3 = secCube.GetComponent<Renderer> ().bounds.extents.x;
-			float res4 = secCube.GetComponent<Renderer> ().bounds.extents.z;
-			float max2 = res3 >= res4 ? res3 : res4;
+			float secExtentX = secCube.GetComponent<Renderer> ().bounds.extents.x;
+			float secExtentZ = secCube.GetComponent<Renderer> ().bounds.extents.z;
+			float secHalfExtent = secExtentX >= secExtentZ ? secExtentX : secExtentZ;
 			// The gap is at least both half-extents plus 0.3 so the platforms never overlap; the
 			// upper bound is 3.2.
-			_distance = UnityEngine.Random.Range (0.3f + max1 + max2, 3.2f);
+			_distance = UnityEngine.Random.Range (0.3f + firHalfExtent + secHalfExtent, 3.2f);
 			// New platforms start at height 4 and drop to 0 by tween.
 			_cubeNextPos.y = 4f;
 			whitePoint.transform.parent = secCube.transform;
@@ -359,9 +359,9 @@ public class GameController : PersistentSingleton<GameController>
 	private bool _isSameStand ()
 	{
 		// Shifts the current index to previous, then reads the new one from the raycast.
-		_preventStandIndex = _currentStandIndex;
+		_previousStandIndex = _currentStandIndex;
 		_currentStandIndex = RaycastController.Instance.currentTargetToInt ();
-		if (_currentStandIndex == _preventStandIndex)
+		if (_currentStandIndex == _previousStandIndex)
 			return true;
 		return false;
 	}

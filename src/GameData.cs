@@ -87,10 +87,10 @@ public class GameData
         return PlayerPrefs.GetInt(RETRY_ONE, 0);
     }
 
-    public static void updateScore(bool one)
+    public static void updateScore(bool isCenter)
     {
-        // Adds 2 when one is true, otherwise 1.
-        if (one)
+        // Adds 2 when isCenter is true, otherwise 1.
+        if (isCenter)
             Score += 2;
         else
             Score += 1;

@@ -88,9 +88,9 @@ public class MainPanelController : MonoBehaviour
         // when blinkPause(false) is called.
         blinkPause(true);
     }
-    public void blinkPause(bool zt)
+    public void blinkPause(bool pause)
     {
-        if (zt)
+        if (pause)
         {
             _isTweenContinue = false;
             _startBtn.gameObject.SetActive(false);

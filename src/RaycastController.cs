@@ -13,7 +13,7 @@ public class RaycastController : MonoBehaviour
     /// <summary>
     /// 静态常量
     /// </summary>
-    const string TARGET_LAYER_NAME_01 = "Cube";             //检测的物体所在的图层
+    const string TARGET_LAYER_NAME = "Cube";                //检测的物体所在的图层
 
     /// <summary>
     /// 静态变量
@@ -73,7 +73,7 @@ public class RaycastController : MonoBehaviour
     private void Awake()
     {
         // The mask has a single bit for the "Cube" layer. For example, layer 8 gives 1 << 8 = 256.
-        _targetLayerMask = 1 << LayerMask.NameToLayer(TARGET_LAYER_NAME_01);
+        _targetLayerMask = 1 << LayerMask.NameToLayer(TARGET_LAYER_NAME);
         _targetLayerMaskValue = _targetLayerMask.value;
         //赋予各个光线初始位置为自己
         _rayList.Add(new Ray(transform.position, Vector3.down));    

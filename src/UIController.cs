@@ -154,10 +154,10 @@ public class UIController : PersistentSingleton<UIController>
     {
         if (!GameData.isRevive)
         {
-            int detalCoins = 0;
-            if (int.TryParse(message,out detalCoins))
+            int deltaCoins = 0;
+            if (int.TryParse(message,out deltaCoins))
             {
-                GameData.updateCoins(detalCoins);
+                GameData.updateCoins(deltaCoins);
                 UIFXCtrl.Instance.onFxStart(OverPanelController.instance.showGemNum);
             }
             else

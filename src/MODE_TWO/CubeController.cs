@@ -29,9 +29,9 @@ namespace MODE_TWO {
                 _cubeMove(_speed);
             }
         }
-        private void _cubeMove(float Speed)
+        private void _cubeMove(float speed)
         {
-            transform.Translate(Vector3.forward * Speed * Time.deltaTime);
+            transform.Translate(Vector3.forward * speed * Time.deltaTime);
         }
     }
 }
