@@ -146,14 +146,14 @@ public class OverPanelController : MonoBehaviour
             Debug.LogError("Transform 不存在！");
             return;
         }
-        float _onSetTime = Time.timeSinceLevelLoad;
-        _onSetTime = _onSetTime * f;
+        float onSetTime = Time.timeSinceLevelLoad;
+        onSetTime = onSetTime * f;
         // The left operand of the modulo is a float, so the result stays in [0, 2) before
         // truncation, and the branch is 0 or 1.
-        if((int)(_onSetTime%2.0f)==0)
+        if((int)(onSetTime%2.0f)==0)
         {
             t.DOScale(1.0f + d * 0.5f, 1f);
-        }else if((int)_onSetTime%2==1)
+        }else if((int)onSetTime%2==1)
         {
             t.DOScale(1.0f - d * 0.5f, 1f);
         }
